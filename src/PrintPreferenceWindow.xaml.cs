@@ -141,6 +141,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
             this.printerExtensionEventArgs = eventArgs;
             this.PrinterQueue = eventArgs.Queue;
             this.displayedPrintTicket = eventArgs.Ticket;
+            // The Title is the queue name, which firmware update passes to OpenPrinter.
+            this.Title = eventArgs.Queue.Name;
             // The response handler is attached before the query is sent, so a reply that arrives
             // at once is still handled.
             PrinterQueue.OnBidiResponseReceived += OnBidiResponseReceived;
@@ -244,6 +246,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     }
                     break;
             }
+            Mirror.IsChecked = (bMirror == 1);
+            Headfirstfeed.IsChecked = (bHeadfirstfeed == 1);
 
             // Any option other than "Default" sets this flag to 1; the same rule applies to the
             // two flags below.
@@ -298,6 +302,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
             PauseCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).Options;
             PauseCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).SelectedOption;
+
+            OrientationCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).Options;
+            OrientationCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).SelectedOption;
 
             // Intensity text has at most three characters (-15 to 15), so NumberFormatter shows it
             // as the plain number.
@@ -2642,7 +2649,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         // callbacks below, commits and closes.
                         if (button.Name == "VerifyButton")
                         {
-                            PropertyChanged(this, new PropertyChangedEventArgs("PrintSchemaHelperSource"));
+                            if (PropertyChanged != null)
+                            {
+                                PropertyChanged(this, new PropertyChangedEventArgs("PrintSchemaHelperSource"));
+                            }
                         }
                         else 
                         {
@@ -2747,7 +2757,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
             {
                 // user selected cancel. reset the displayed print ticket data with comitted print ticket data.
-                this.PropertyChanged(this, new PropertyChangedEventArgs("PrintSchemaHelperSource"));
+                if (PropertyChanged != null)
+                {
+                    this.PropertyChanged(this, new PropertyChangedEventArgs("PrintSchemaHelperSource"));
+                }
             }
         }
 
