@@ -1292,7 +1292,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     }
                     else if (str1.Length == ipossd + 2)
                     {
-                        str2 = String.Format("{0}{1}", str1.Substring(0, 1), str1.Substring(ipossd + 1, 1));
+                        str2 = String.Format("{0}{1}", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                     }
                     else
                     {
@@ -1502,7 +1502,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 String str2;
 
                 // Millimetre text keeps one decimal, so "12.7" becomes "127". A leading minus
-                // keeps one digit before the point, so "-1.5" becomes "-15".
+                // keeps the whole part too, so "-12.7" becomes "-127".
                 if (ipossd >= 0)
                 {
                     if (ineg == 0)
@@ -1511,15 +1511,15 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         {
                             if (str1.Length == ipossd + 2)
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 1));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 1));
                             }
                             else if (str1.Length == ipossd + 3)
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 2));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 2));
                             }
                             else
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 1));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 1));
                             }
                         }
                         catch
@@ -1764,15 +1764,15 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         {
                             if (str1.Length == ipossd + 2)
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 1));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 1));
                             }
                             else if (str1.Length == ipossd + 3)
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 2));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 2));
                             }
                             else
                             {
-                                str2 = String.Format("-{0}{1}", str1.Substring(1, 1), str1.Substring(ipossd + 1, 1));
+                                str2 = String.Format("-{0}{1}", str1.Substring(1, ipossd - 1), str1.Substring(ipossd + 1, 1));
                             }
                         }
                         catch
@@ -2009,7 +2009,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     }
                     else if (str1.Length == ipossd + 2)
                     {
-                        str2 = String.Format("{0}{1}", str1.Substring(0, 1), str1.Substring(ipossd + 1, 1));
+                        str2 = String.Format("{0}{1}", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                     }
                     else
                     {
@@ -3037,7 +3037,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
         /// <summary>
         /// Formats a D4-padded count of tenths of a millimetre with one decimal. For example,
-        /// "0127" gives "12.7", "0254" gives "25.4" and "0005" gives "0.5".
+        /// "0127" gives "12.7", "0254" gives "25.4", "0005" gives "0.5" and "-0127" gives "-12.7".
         /// </summary>
         public class NumberFormattermm : IFormatProvider, ICustomFormatter
         {
@@ -3066,16 +3066,14 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     return argString = argString.PadLeft(initlen, '0');
                 if (argString[0] == '-')
                     hasnegsign = 1;
-                // For unsigned input, up to two leading zeros are dropped so one digit stays
-                // before the point: "0005" drops two and "0127" drops one.
+                // After any sign, up to two leading zeros are dropped so one digit stays before
+                // the point: "0005" and "-0005" drop two, "0127" and "-0127" drop one.
                 if ((argString[hasnegsign] == '0'))
                 {
                     leadingzeros++;
                     if ((argString[1 + hasnegsign] == '0'))
                     {
                         leadingzeros++;
-                        if ((hasnegsign > 0) && (argString[2 + hasnegsign] == '0'))
-                            leadingzeros++; //0.04 becomes 0004, but 1.04 becomes 1004.
                     }
                 }
 
@@ -3086,27 +3084,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         if (hasnegsign == 0)
                             return (argString.Substring(leadingzeros, argString.Length - leadingzeros - 1) + "." + argString.Substring(3, 1));
                         else
-                        {
-                            string zeroes = "";
-                            string tenths = argString.Substring(3 + hasnegsign, 1);
-                            if (leadingzeros == 1)
-                            {
-                                zeroes = "1";
-                                tenths = "00";
-                            }
-                            else if (leadingzeros == 2)
-                            {
-                                zeroes = "0";
-                                tenths = argString.Substring(leadingzeros + hasnegsign, argString.Length - leadingzeros - hasnegsign);
-                            }
-                            else if (leadingzeros == 3)
-                            {
-                                zeroes = "0";
-                                tenths = argString.Substring(3 + hasnegsign, 1);
-                            }
-
-                            return ("-" + zeroes + "." + tenths);
-                        }
+                            return ("-" + argString.Substring(leadingzeros + hasnegsign, argString.Length - leadingzeros - hasnegsign - 1) + "." + argString.Substring(3 + hasnegsign, 1));
                     default:
                         throw new FormatException(string.Format("The '{0}' format specifier is not supported.", format));
                 }
