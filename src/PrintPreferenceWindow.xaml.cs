@@ -834,11 +834,11 @@ namespace Dorvefen.Printing.PSPrinterExtension
             {
                 if (str1.Length == ipossd + 1)
                 {
-                    str2 = String.Format("{0}", str1.Substring(0, 1));
+                    str2 = String.Format("{0}", str1.Substring(0, ipossd));
                 }
                 else if (str1.Length == ipossd + 2)
                 {
-                    str2 = String.Format("{0}{1}0", str1.Substring(0, 1), str1.Substring(ipossd + 1, 1));
+                    str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                 }
                 else
                 {
@@ -861,9 +861,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
             }
 
 
-            // 1.00in is the largest value accepted here; anything above it resets the box to
+            // Values from -1.00in to 1.00in are accepted here; anything outside resets the box to
             // 0.00in.
-            if (nPaperFeedShift > 100)
+            if (nPaperFeedShift > 100 || nPaperFeedShift < -100)
             {
                 MessageBox.Show("Entry out of range");
                 PaperFeedShift.Text = "0.00in";
@@ -910,8 +910,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 str1 = String.Format("{0}", PaperFeedShift.Text);
             }
 
-            // Empty text resets to 0.00in instead of stepping.
-            if (str1.Length == 0)
+            // Empty text or a lone minus resets to 0.00in instead of stepping.
+            if (str1.Length == 0 || str1 == "-")
             {
                 nPaperFeedShift = 0;
                 PaperFeedShift.Text = "0.00in";
@@ -951,6 +951,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         if (str1.Length == ipossd + 1)
                         {
                             str2 = String.Format("{0}", str1.Substring(0, ipossd));
+                        }
+                        else if (str1.Length == ipossd + 2)
+                        {
+                            str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                         }
                         else
                         {
@@ -1127,8 +1131,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
         /// <summary>
         /// Parses the horizontal shift in whichever unit UnitsCombo shows. Index 0 reads "N.NNin"
-        /// into hundredths of an inch with a limit of 100; otherwise it reads "N.Nmm" into tenths
-        /// of a millimetre with a limit of 254. Both limits equal 1 inch.
+        /// into hundredths of an inch with a limit of ±100; otherwise it reads "N.Nmm" into tenths
+        /// of a millimetre with a limit of ±254. Both limits equal 1 inch.
         /// </summary>
         private void xShift_SelectionChanged(object sender, RoutedEventArgs e)
         {
@@ -1188,11 +1192,11 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 {
                     if (str1.Length == ipossd + 1)
                     {
-                        str2 = String.Format("{0}", str1.Substring(0, 1));
+                        str2 = String.Format("{0}", str1.Substring(0, ipossd));
                     }
                     else if (str1.Length == ipossd + 2)
                     {
-                        str2 = String.Format("{0}{1}0", str1.Substring(0, 1), str1.Substring(ipossd + 1, 1));
+                        str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                     }
                     else
                     {
@@ -1215,7 +1219,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 }
 
 
-                if (nxShift > 100)
+                if (nxShift > 100 || nxShift < -100)
                 {
                     MessageBox.Show("Entry out of range");
                     xShift.Text = "0.00in";
@@ -1288,7 +1292,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 {
                     if (str1.Length == ipossd + 1)
                     {
-                        str2 = String.Format("{0}", str1.Substring(0, 1));
+                        str2 = String.Format("{0}", str1.Substring(0, ipossd));
                     }
                     else if (str1.Length == ipossd + 2)
                     {
@@ -1322,8 +1326,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 }
 
 
-                // 25.4mm is the largest value accepted, the same 1 inch as the inch limit.
-                if (nxShift > 254)
+                // Values from -25.4mm to 25.4mm are accepted, the same 1 inch as the inch limit.
+                if (nxShift > 254 || nxShift < -254)
                 {
                     MessageBox.Show("Entry out of range");
                     xShift.Text = "0.0mm";
@@ -1378,7 +1382,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     str1 = String.Format("{0}", xShift.Text);
                 }
 
-                if (str1.Length == 0)
+                if (str1.Length == 0 || str1 == "-")
                 {
                     nxShift = 0;
                     xShift.Text = "0.00in";
@@ -1416,6 +1420,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
                             if (str1.Length == ipossd + 1)
                             {
                                 str2 = String.Format("{0}", str1.Substring(0, ipossd));
+                            }
+                            else if (str1.Length == ipossd + 2)
+                            {
+                                str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                             }
                             else
                             {
@@ -1491,7 +1499,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     str1 = String.Format("{0}", xShift.Text);
                 }
 
-                if (str1.Length == 0)
+                if (str1.Length == 0 || str1 == "-")
                 {
                     nxShift = 0;
                     xShift.Text = "0.0mm";
@@ -1633,7 +1641,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     str1 = String.Format("{0}", yShift.Text);
                 }
 
-                if (str1.Length == 0)
+                if (str1.Length == 0 || str1 == "-")
                 {
                     nyShift = 0;
                     yShift.Text = "0.00in";
@@ -1671,6 +1679,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
                             if (str1.Length == ipossd + 1)
                             {
                                 str2 = String.Format("{0}", str1.Substring(0, ipossd));
+                            }
+                            else if (str1.Length == ipossd + 2)
+                            {
+                                str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                             }
                             else
                             {
@@ -1746,7 +1758,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     str1 = String.Format("{0}", yShift.Text);
                 }
 
-                if (str1.Length == 0)
+                if (str1.Length == 0 || str1 == "-")
                 {
                     nyShift = 0;
                     yShift.Text = "0.0mm";
@@ -1908,11 +1920,11 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 {
                     if (str1.Length == ipossd + 1)
                     {
-                        str2 = String.Format("{0}", str1.Substring(0, 1));
+                        str2 = String.Format("{0}", str1.Substring(0, ipossd));
                     }
                     else if (str1.Length == ipossd + 2)
                     {
-                        str2 = String.Format("{0}{1}0", str1.Substring(0, 1), str1.Substring(ipossd + 1, 1));
+                        str2 = String.Format("{0}{1}0", str1.Substring(0, ipossd), str1.Substring(ipossd + 1, 1));
                     }
                     else
                     {
@@ -1934,7 +1946,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 }
 
 
-                if (nyShift > 100)
+                if (nyShift > 100 || nyShift < -100)
                 {
                     MessageBox.Show("Entry out of range");
                     yShift.Text = "0.00in";
@@ -2005,7 +2017,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 {
                     if (str1.Length == ipossd + 1)
                     {
-                        str2 = String.Format("{0}", str1.Substring(0, 1));
+                        str2 = String.Format("{0}", str1.Substring(0, ipossd));
                     }
                     else if (str1.Length == ipossd + 2)
                     {
@@ -2038,7 +2050,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 }
 
 
-                if (nyShift > 254)
+                if (nyShift > 254 || nyShift < -254)
                 {
                     MessageBox.Show("Entry out of range");
                     yShift.Text = "0.0mm";
