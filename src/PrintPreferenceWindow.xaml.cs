@@ -2832,13 +2832,13 @@ namespace Dorvefen.Printing.PSPrinterExtension
         #endregion
         
         /// <summary>
-        /// Empty text shows "1" without stepping. Otherwise intensity moves by one within -15..15,
-        /// and at most three characters such as "-15" are written, so NumberFormatter returns them
-        /// unchanged.
+        /// Empty text or a lone minus shows "1" without stepping. Otherwise intensity moves by one
+        /// within -15..15, and at most three characters such as "-15" are written, so
+        /// NumberFormatter returns them unchanged.
         /// </summary>
         private void IncreaseDecreaseIntensity(bool bIncrease)
         {
-            if (Intensity.Text.Length == 0)
+            if (Intensity.Text.Length == 0 || Intensity.Text == "-")
             {
                 nIntensity = 0;
 
@@ -2874,7 +2874,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
         /// <summary>
         /// Accepts digits and '-' and keeps intensity in -15..15, replacing an out-of-range entry
-        /// with the nearer limit.
+        /// with the nearer limit. A lone '-' is left alone so a negative value can be typed.
         /// </summary>
         private void Intensity_SelectionChanged(object sender, RoutedEventArgs e)
         {
@@ -2893,7 +2893,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     break;
                 }
             }
-            if (textbox.Text.Length == 0)
+            if (textbox.Text.Length == 0 || textbox.Text == "-")
                 return;
 
             nIntensity = Convert.ToInt32(Intensity.Text);
