@@ -2759,7 +2759,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             string message = TaltaFen.Strings.SelectionConflictsFound;
             string caption = TaltaFen.Strings.SelectionConflictsTitle;
             // Yes commits the ticket as validation returned it. No and Cancel both keep the window
-            // open and make the bindings read PrintSchemaHelperSource again.
+            // open, enable OK again and make the bindings read PrintSchemaHelperSource again.
             var result = MessageBox.Show((Window)this, message, caption, MessageBoxButton.YesNoCancel);
 
             if (result == MessageBoxResult.Yes)
@@ -2769,6 +2769,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
             {
                 // user selected cancel. reset the displayed print ticket data with comitted print ticket data.
+                OkButton.IsEnabled = true;
                 if (PropertyChanged != null)
                 {
                     this.PropertyChanged(this, new PropertyChangedEventArgs("PrintSchemaHelperSource"));
