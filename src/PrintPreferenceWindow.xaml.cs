@@ -339,12 +339,14 @@ namespace Dorvefen.Printing.PSPrinterExtension
             LabelsPerCut.Text = String.Format(new NumberFormatter(), "{0:P}", s);
 
             // Index 1 shows the shifts in millimetres. The stored hundredths of an inch are turned
-            // into tenths of a millimetre first, so 50 shows as "12.7mm".
+            // into tenths of a millimetre first, which OK reads back, so 50 shows as "12.7mm".
             if (UnitsCombo.SelectedIndex == 1)
             {
-                s = String.Format("{0:D4}", inchtomm(nxShift));
+                nxShift = (int)inchtomm(nxShift);
+                nyShift = (int)inchtomm(nyShift);
+                s = String.Format("{0:D4}", nxShift);
                 xShift.Text = String.Format(new NumberFormattermm(), "{0:P}mm", s);
-                s = String.Format("{0:D4}", inchtomm(nyShift));
+                s = String.Format("{0:D4}", nyShift);
                 yShift.Text = String.Format(new NumberFormattermm(), "{0:P}mm", s);
             }
             else
@@ -2384,21 +2386,25 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     
                     if (UnitsCombo.SelectedIndex == 1)
                     {
-                        // nxShift and nyShift are not changed here; only the text is rewritten in
-                        // the other unit. For example, 50 (0.50in) becomes inchtomm 127, D4
-                        // "0127", shown as "12.7mm". Switching back, 127 becomes mmtoinch 50,
-                        // shown as "0.50in".
-                        trunc = String.Format("{0:D4}", inchtomm(nxShift));
+                        // nxShift and nyShift are turned into the other unit along with the text,
+                        // so OK reads them in the unit shown. For example, 50 (0.50in) becomes
+                        // inchtomm 127, D4 "0127", shown as "12.7mm". Switching back, 127 becomes
+                        // mmtoinch 50, shown as "0.50in".
+                        nxShift = (int)inchtomm(nxShift);
+                        nyShift = (int)inchtomm(nyShift);
+                        trunc = String.Format("{0:D4}", nxShift);
                         xShift.Text = String.Format(new NumberFormattermm(), "{0:P}mm", trunc);
 
-                        trunc = String.Format("{0:D4}", inchtomm(nyShift));
+                        trunc = String.Format("{0:D4}", nyShift);
                         yShift.Text = String.Format(new NumberFormattermm(), "{0:P}mm", trunc);
                     }
                     else
                     {
-                        trunc = String.Format("{0:D4}", mmtoinch(nxShift));
+                        nxShift = (int)mmtoinch(nxShift);
+                        nyShift = (int)mmtoinch(nyShift);
+                        trunc = String.Format("{0:D4}", nxShift);
                         xShift.Text = String.Format(new NumberFormatterinch01(), "{0:P}in", trunc);
-                        trunc = String.Format("{0:D4}", mmtoinch(nyShift));
+                        trunc = String.Format("{0:D4}", nyShift);
                         yShift.Text = String.Format(new NumberFormatterinch01(), "{0:P}in", trunc);
                     }
                     break;
