@@ -3190,7 +3190,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
 
             [DllImport("winspool.Drv", EntryPoint = "OpenPrinterA", CallingConvention = CallingConvention.StdCall, SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
-            public static extern bool OpenPrinter([MarshalAs(UnmanagedType.LPStr)] string szPrinter, out IntPtr hPrinter, PRINTER_DEFAULTS pd);
+            public static extern bool OpenPrinter([MarshalAs(UnmanagedType.LPStr)] string szPrinter, out IntPtr hPrinter, ref PRINTER_DEFAULTS pd);
 
 
 
@@ -3241,7 +3241,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
                 // The queue name is put into Unicode normalization form C before the ANSI
                 // OpenPrinterA call.
-                if (OpenPrinter(szPrinterName.Normalize(), out hPrinter, pd))
+                if (OpenPrinter(szPrinterName.Normalize(), out hPrinter, ref pd))
                 {
 
                     // Start a document.
@@ -3272,7 +3272,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             public static bool SendFileToPrinter(string szPrinterName, string szFileName)
             {
                 // Open the file.
-                FileStream fs = new FileStream(szFileName, FileMode.Open);
+                FileStream fs = new FileStream(szFileName, FileMode.Open, FileAccess.Read);
                 // Create a BinaryReader on the file.
                 BinaryReader br = new BinaryReader(fs);
 
@@ -3303,7 +3303,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             public static bool SendFWtoPrinter(string szPrinterName, string szFileName)
             {
                 // Open the file.
-                FileStream fs = new FileStream(szFileName, FileMode.Open);
+                FileStream fs = new FileStream(szFileName, FileMode.Open, FileAccess.Read);
 
                 // Create a BinaryReader on the file.
                 BinaryReader br = new BinaryReader(fs);
