@@ -357,9 +357,6 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 yShift.Text = String.Format(new NumberFormatterinch01(), "{0:P}in", s);
             }
 
-            // This local hides the ImageNames field for the rest of Initialize. The Show* methods
-            // use the field, which holds the same names.
-            String[] ImageNames = { "t8n04.png", "t8n06.png", "t8n08.png", "t8n04.png", "t8n06.png", "t8n08.png", "t4m.png", "t4m.png", "t2n.png", "t2n.png", "t6n04.png", "t6n06.png", "t6n04.png", "t6n06.png", "t6n04.png" };
             String[] ImageNames_rfid = { "t8204.png", "t8206.png", "t8208.png", "t8204.png", "t8206.png", "t8208.png", "btnt4m.png", "btnt4m.png", "btnt2n.png", "btnt2n.png", "t6204.png", "t6206.png", "t6204.png", "t6206.png", "t6204.png" };
             // Model numbers not listed here leave PrinterImagePath unset.
             switch (modelno) {
@@ -394,37 +391,22 @@ namespace Dorvefen.Printing.PSPrinterExtension
             this.Icon = BitmapFrame.Create(iconUri);
 
             {
-                Image myImage = new Image();
                 BitmapImage myBitmapImage = new BitmapImage();
                 myBitmapImage.BeginInit();
                 myBitmapImage.UriSource = new Uri("Images\\" + ImageNames[modelno - 1], UriKind.Relative);
                 myBitmapImage.EndInit();
-                myImage.Stretch = Stretch.Fill;
-                myImage.Source = myBitmapImage;
                 logo.Source = myBitmapImage;
             }
 
             {
-                Image printerpic = new Image();
                 BitmapImage printpic = new BitmapImage();
                 printpic.BeginInit();
                 printpic.UriSource = new Uri("Images\\dorvefen logo.png", UriKind.Relative);
                 printpic.EndInit();
-                printerpic.Stretch = Stretch.Fill;
-                printerpic.Source = printpic;
                 PrinterPic.Source = printpic;
             }
 
-            {
-                Image rfidimage = new Image();
-                BitmapImage rfidpic = new BitmapImage();
-                rfidpic.BeginInit();
-                rfidpic.UriSource = new Uri("Images\\btn1img.png", UriKind.Relative);
-                rfidpic.EndInit();
-                rfidimage.Stretch = Stretch.Fill;
-                rfidimage.Source = rfidpic;
-                PrintButton.IconImageUri = "Images\\" + ImageNames_rfid[modelno - 1];
-            }
+            PrintButton.IconImageUri = "Images\\" + ImageNames_rfid[modelno - 1];
 
             // Set last, so UnitsCombo selection changes made while loading are not treated as the
             // user switching units.
@@ -450,13 +432,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             ImagePane.Visibility = Visibility.Hidden;
             AdvancedPane.Visibility = Visibility.Hidden;
 
-            Image myImage = new Image();
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
             myBitmapImage.UriSource = new Uri("Images\\" + ImageNames[modelno - 1], UriKind.Relative);
             myBitmapImage.EndInit();
-            myImage.Stretch = Stretch.Fill;
-            myImage.Source = myBitmapImage;
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);                
             Thickness tmpthick2 = new Thickness(8, 52, 8, 0);    
@@ -476,13 +455,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             ImagePane.Visibility = Visibility.Hidden;
             AdvancedPane.Visibility = Visibility.Hidden;
 
-            Image myImage = new Image();
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
             myBitmapImage.UriSource = new Uri("Images\\" + Image2Names[modelno - 1], UriKind.Relative);
             myBitmapImage.EndInit();
-            myImage.Stretch = Stretch.Fill;
-            myImage.Source = myBitmapImage;
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);
             Thickness tmpthick2 = new Thickness(8, 52, 8, 0);
@@ -522,13 +498,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             ImagePane.Visibility = Visibility.Hidden;
             AdvancedPane.Visibility = Visibility.Visible;
 
-            Image myImage = new Image();
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
             myBitmapImage.UriSource = new Uri("Images\\" + Image3Names[modelno - 1], UriKind.Relative);
             myBitmapImage.EndInit();
-            myImage.Stretch = Stretch.Fill;
-            myImage.Source = myBitmapImage;
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);
             Thickness tmpthick2 = new Thickness(8, 52, 8, 0);
@@ -547,13 +520,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             MediaPane.Visibility = Visibility.Hidden;
             AdvancedPane.Visibility = Visibility.Hidden;
 
-            Image myImage = new Image();
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
             myBitmapImage.UriSource = new Uri("Images\\ttf.png", UriKind.Relative);
             myBitmapImage.EndInit();
-            myImage.Stretch = Stretch.Fill;
-            myImage.Source = myBitmapImage;
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);
             Thickness tmpthick2 = new Thickness(8, 52, 8, 0);
@@ -2094,7 +2064,6 @@ namespace Dorvefen.Printing.PSPrinterExtension
         /// </summary>
         private void SetMirrorRotationImage() {
             int rotationIndex = 0;
-            Image myImage = new Image();
             // The picture index starts at 8 when Head First Feed is not checked, adds 4 for
             // Mirror, then adds the orientation index, giving 0 to 15 over RotationImageNames. For
             // example, head-first unchecked, mirrored and orientation 2 gives 14,
@@ -2109,8 +2078,6 @@ namespace Dorvefen.Printing.PSPrinterExtension
             myBitmapImage.BeginInit();
             myBitmapImage.UriSource = new Uri("Images\\" + RotationImageNames[rotationIndex], UriKind.Relative);
             myBitmapImage.EndInit();
-            myImage.Stretch = Stretch.Fill;
-            myImage.Source = myBitmapImage;
             logo.Source = myBitmapImage;
         }
 
