@@ -698,7 +698,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             // becomes 100 and 127 becomes 50. Rounding is done on the magnitude and the sign is
             // put back afterwards, so negative values round the same way as positive ones: -127
             // becomes -50.
-            fval1 = ((float)lval1) / 2.54F;
+            fval1 = lval1 / 2.54F;
             lroundedval = ((long)(fval1 + 0.5F));
             if (bneg == true)
             {
@@ -724,7 +724,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 bneg = true;
                 lval1 = -lval1;
             }
-            fval1 = ((float)lval1) * 2.54F;
+            fval1 = lval1 * 2.54F;
             lroundedval = ((long)(fval1 + 0.5F));
             if (bneg == true)
             {
@@ -2567,7 +2567,6 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         }
                         else
                         {
-                            mmtoinch(nxShift);
                             // In millimetre mode the shifts are tenths of a millimetre and are
                             // turned back into hundredths of an inch before indexing, so the
                             // ticket always holds inch steps. For example, 127 (12.7mm) becomes 50
@@ -2717,12 +2716,12 @@ namespace Dorvefen.Printing.PSPrinterExtension
             // Dispatcher.Invoke, because the message box below takes this window as its owner.
             if (e.StatusHResult == 0x00040001)
             {
-                this.Dispatcher.Invoke((Action)(() => CommitPrintTicketAsync(e.Ticket)));
+                this.Dispatcher.Invoke(() => CommitPrintTicketAsync(e.Ticket));
             }
             else
             {
                 // validation is done. check if there are any errors.               
-                this.Dispatcher.Invoke((Action)(() => HandleTicketConstraints(e.Ticket)));
+                this.Dispatcher.Invoke(() => HandleTicketConstraints(e.Ticket));
             }
         }
 
@@ -2733,7 +2732,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             string caption = TaltaFen.Strings.SelectionConflictsTitle;
             // Yes commits the ticket as validation returned it. No and Cancel both keep the window
             // open, enable OK again and make the bindings read PrintSchemaHelperSource again.
-            var result = MessageBox.Show((Window)this, message, caption, MessageBoxButton.YesNoCancel);
+            var result = MessageBox.Show(this, message, caption, MessageBoxButton.YesNoCancel);
 
             if (result == MessageBoxResult.Yes)
             {
@@ -2770,7 +2769,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
         private void CompleteRequestAndCloseWindow()
         {
             // Complete is run through the dispatcher on the window's thread.
-            this.Dispatcher.Invoke((Action)(() => printerExtensionEventArgs.Request.Complete()));
+            this.Dispatcher.Invoke(() => printerExtensionEventArgs.Request.Complete());
 
             // Set before CloseWindow so the Closing handler does not cancel a request that has
             // just been completed.
