@@ -151,11 +151,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
             // A queue name not in the list below leaves modelno at 1, so the first model's
             // pictures are used. Names are compared exactly, including case.
             modelno = 1;
-            // This local list hides the PrintSchemaHelperSource property for the rest of the
-            // method. Each read of the property builds a new helper, so taking Features once keeps
-            // every Options list and SelectedOption below from the same helper. As a result, each
-            // combo's SelectedItem is an item of its own ItemsSource.
-            List<PrintSchemaFeatureHelper> PrintSchemaHelperSource = this.PrintSchemaHelperSource.Features;
+            // Each read of PrintSchemaHelperSource builds a new helper, so taking Features once
+            // keeps every Options list and SelectedOption below from the same helper. As a result,
+            // each combo's SelectedItem is an item of its own ItemsSource.
+            List<PrintSchemaFeatureHelper> features = this.PrintSchemaHelperSource.Features;
 
             if (PrinterQueue.Name == "Dorvefen T8204 PS/PDF V4")
                 modelno = 1;
@@ -183,25 +182,25 @@ namespace Dorvefen.Printing.PSPrinterExtension
             copycount = displayedPrintTicket.JobCopiesAllDocuments;
             // Numeric settings are read from the selected option's display name, which must be a
             // plain integer. Anything else makes Convert.ToInt32 throw, and Initialize stops here.
-            nBatchSize = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption.DisplayName.ToString());
-            nLabelsPerCut = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption.DisplayName.ToString());
-            nPaperFeedShift = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLFeedShift).SelectedOption.DisplayName.ToString());
-            nIntensity = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLIntensity).SelectedOption.DisplayName.ToString());
-            nxShift = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption.DisplayName.ToString());
-            nyShift = Convert.ToInt32(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption.DisplayName.ToString());
+            nBatchSize = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption.DisplayName.ToString());
+            nLabelsPerCut = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption.DisplayName.ToString());
+            nPaperFeedShift = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLFeedShift).SelectedOption.DisplayName.ToString());
+            nIntensity = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLIntensity).SelectedOption.DisplayName.ToString());
+            nxShift = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption.DisplayName.ToString());
+            nyShift = Convert.ToInt32(features.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption.DisplayName.ToString());
             // An option named "_1" means set; any other option name reads as 0.
-            if(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).SelectedOption.Name.ToString() == "_1")
+            if(features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption.Name.ToString() == "_1")
                 bMirror = 1;
             else
                 bMirror = 0;
 
-            if(PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).SelectedOption.Name.ToString() == "_1")
+            if(features.ElementAt((int)ETicket.JobJCLInvert).SelectedOption.Name.ToString() == "_1")
                 bHeadfirstfeed = 1;
             else
                 bHeadfirstfeed = 0;
 
             //Set invert based on current bMirror/bHeadFirstFeed
-            switch (PrintSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).SelectedOption.Name.ToString())
+            switch (features.ElementAt((int)ETicket.PageOrientation).SelectedOption.Name.ToString())
             {
                 // When the ticket is read with a Landscape orientation, the stored pair (mirror,
                 // head-first) is remapped: (1,1) becomes (0,0), (0,0) becomes (0,1), (1,0) becomes
@@ -251,7 +250,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
             // Any option other than "Default" sets this flag to 1; the same rule applies to the
             // two flags below.
-            if (PrintSchemaHelperSource.ElementAt((int)ETicket.PrnPageCount).SelectedOption.Name.ToString() == "Default")
+            if (features.ElementAt((int)ETicket.PrnPageCount).SelectedOption.Name.ToString() == "Default")
             {
                 bPageStatus = 0;
             }
@@ -260,7 +259,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 bPageStatus = 1;
             }
 
-            if (PrintSchemaHelperSource.ElementAt((int)ETicket.PrnJobCtrl).SelectedOption.Name.ToString() == "Default")
+            if (features.ElementAt((int)ETicket.PrnJobCtrl).SelectedOption.Name.ToString() == "Default")
             {
                 bJobStatus = 0;
             }
@@ -269,7 +268,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 bJobStatus = 1;
             }
 
-            if (PrintSchemaHelperSource.ElementAt((int)ETicket.PrnQuick).SelectedOption.Name.ToString() == "Default")
+            if (features.ElementAt((int)ETicket.PrnQuick).SelectedOption.Name.ToString() == "Default")
             {
                 bEarlyJobComplete = 0;
             }
@@ -282,29 +281,29 @@ namespace Dorvefen.Printing.PSPrinterExtension
             // ItemsSource is set before SelectedItem so the selection can be found in the new
             // list. Units comes first, and its change event does nothing yet because bInitialised
             // is still false.
-            UnitsCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLUnits).Options;
-            UnitsCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLUnits).SelectedOption;
+            UnitsCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLUnits).Options;
+            UnitsCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLUnits).SelectedOption;
 
-            PrintSpeedCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPrintSpeed).Options;
-            PrintSpeedCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPrintSpeed).SelectedOption;
+            PrintSpeedCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLPrintSpeed).Options;
+            PrintSpeedCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLPrintSpeed).SelectedOption;
 
-            SlewSpeedCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLSlewSpeed).Options;
-            SlewSpeedCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLSlewSpeed).SelectedOption;
+            SlewSpeedCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLSlewSpeed).Options;
+            SlewSpeedCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLSlewSpeed).SelectedOption;
 
-            TransferTypeCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLTransferType).Options;
-            TransferTypeCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLTransferType).SelectedOption;
+            TransferTypeCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLTransferType).Options;
+            TransferTypeCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLTransferType).SelectedOption;
 
-            MediaHandlingCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLMediaHandling).Options;
-            MediaHandlingCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLMediaHandling).SelectedOption;
+            MediaHandlingCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLMediaHandling).Options;
+            MediaHandlingCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLMediaHandling).SelectedOption;
 
-            GapMarkCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLGapMarkSense).Options;
-            GapMarkCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLGapMarkSense).SelectedOption;
+            GapMarkCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLGapMarkSense).Options;
+            GapMarkCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLGapMarkSense).SelectedOption;
 
-            PauseCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).Options;
-            PauseCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).SelectedOption;
+            PauseCombo.ItemsSource = features.ElementAt((int)ETicket.JobJCLPauseMode).Options;
+            PauseCombo.SelectedItem = features.ElementAt((int)ETicket.JobJCLPauseMode).SelectedOption;
 
-            OrientationCombo.ItemsSource = PrintSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).Options;
-            OrientationCombo.SelectedItem = PrintSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).SelectedOption;
+            OrientationCombo.ItemsSource = features.ElementAt((int)ETicket.PageOrientation).Options;
+            OrientationCombo.SelectedItem = features.ElementAt((int)ETicket.PageOrientation).SelectedOption;
 
             // Intensity text has at most three characters (-15 to 15), so NumberFormatter shows it
             // as the plain number.
@@ -2503,67 +2502,67 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
                         // One Features list is taken for all the writes below, because each read
                         // of PrintSchemaHelperSource builds a new helper.
-                        List<PrintSchemaFeatureHelper> printSchemaHelperSource = this.PrintSchemaHelperSource.Features;
+                        List<PrintSchemaFeatureHelper> features = this.PrintSchemaHelperSource.Features;
 
                         // Combo indexes are used as option indexes. This holds because Initialize
                         // binds each combo's ItemsSource to that feature's Options list, in the
                         // same order.
-                        printSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.PageOrientation).Options[OrientationCombo.SelectedIndex];
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLTransferType).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLTransferType).Options[TransferTypeCombo.SelectedIndex];
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMediaHandling).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMediaHandling).Options[MediaHandlingCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.PageOrientation).SelectedOption = features.ElementAt((int)ETicket.PageOrientation).Options[OrientationCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLTransferType).SelectedOption = features.ElementAt((int)ETicket.JobJCLTransferType).Options[TransferTypeCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLMediaHandling).SelectedOption = features.ElementAt((int)ETicket.JobJCLMediaHandling).Options[MediaHandlingCombo.SelectedIndex];
 
                         if (MediaHandlingCombo.SelectedIndex == 1)
                         {
                             // The labels-per-cut count is used directly as the option index, from
                             // 1 to 254. Option 0 is what the else branch writes when media
                             // handling is not index 1.
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLLabelsPerCut).Options[this.nLabelsPerCut];
+                            features.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption = features.ElementAt((int)ETicket.JobJCLLabelsPerCut).Options[this.nLabelsPerCut];
                         }
                         else
                         {
                             // Option 0 is written whenever media handling is not index 1, whatever
                             // the labels-per-cut box shows.
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLLabelsPerCut).Options[0];
+                            features.ElementAt((int)ETicket.JobJCLLabelsPerCut).SelectedOption = features.ElementAt((int)ETicket.JobJCLLabelsPerCut).Options[0];
                         }
 
                         // Feed shift is held in hundredths of an inch from -100 to 100, and option
                         // indexes start at 0, so adding 100 maps -1.00in to option 0, 0.00in to
                         // option 100 and 1.00in to option 200. A value outside -100..100 gives an
                         // index outside 0..200.
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLFeedShift).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLFeedShift).Options[this.nPaperFeedShift + 100];
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLPauseMode).Options[PauseCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLFeedShift).SelectedOption = features.ElementAt((int)ETicket.JobJCLFeedShift).Options[this.nPaperFeedShift + 100];
+                        features.ElementAt((int)ETicket.JobJCLPauseMode).SelectedOption = features.ElementAt((int)ETicket.JobJCLPauseMode).Options[PauseCombo.SelectedIndex];
                         // PauseCombo indexes are compared with Pause values, so the combo's item
                         // order has to match that enum. The no-pause mode writes batch option 0,
                         // the partial mode writes option 1, and any other mode writes nBatchSize.
                         if (PauseCombo.SelectedIndex == (int)Pause.PrnPauseNone)
                         {
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).Options[0];
+                            features.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = features.ElementAt((int)ETicket.JobJCLBatchSize).Options[0];
                         }
                         else if (PauseCombo.SelectedIndex == (int)Pause.PrnPausePartial)
                         {
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).Options[1];
+                            features.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = features.ElementAt((int)ETicket.JobJCLBatchSize).Options[1];
                         }
                         else
                         {
                             // The batch size is used as the option index. A batch size of 1
                             // therefore selects the same option as the partial pause mode.
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLBatchSize).Options[this.nBatchSize];
+                            features.ElementAt((int)ETicket.JobJCLBatchSize).SelectedOption = features.ElementAt((int)ETicket.JobJCLBatchSize).Options[this.nBatchSize];
                         }
 
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLPrintSpeed).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLPrintSpeed).Options[PrintSpeedCombo.SelectedIndex];
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLSlewSpeed).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLSlewSpeed).Options[SlewSpeedCombo.SelectedIndex];
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLGapMarkSense).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLGapMarkSense).Options[GapMarkCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLPrintSpeed).SelectedOption = features.ElementAt((int)ETicket.JobJCLPrintSpeed).Options[PrintSpeedCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLSlewSpeed).SelectedOption = features.ElementAt((int)ETicket.JobJCLSlewSpeed).Options[SlewSpeedCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLGapMarkSense).SelectedOption = features.ElementAt((int)ETicket.JobJCLGapMarkSense).Options[GapMarkCombo.SelectedIndex];
                         // Intensity runs from -15 to 15, so adding 15 maps it onto options 0 to
                         // 30. For example, -15 selects option 0, 0 selects option 15 and 15
                         // selects option 30.
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLIntensity).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLIntensity).Options[this.nIntensity + 15];
+                        features.ElementAt((int)ETicket.JobJCLIntensity).SelectedOption = features.ElementAt((int)ETicket.JobJCLIntensity).Options[this.nIntensity + 15];
                         if (UnitsCombo.SelectedIndex == 0)
                         {
                             // In inch mode the shifts are already hundredths of an inch and take
                             // the same +100 offset as the feed shift. For example, -0.25in is held
                             // as -25 and selects option 75.
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftH).Options[this.nxShift + 100];
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftV).Options[this.nyShift + 100];
+                            features.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption = features.ElementAt((int)ETicket.JobJCLShiftH).Options[this.nxShift + 100];
+                            features.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption = features.ElementAt((int)ETicket.JobJCLShiftV).Options[this.nyShift + 100];
                         }
                         else
                         {
@@ -2571,8 +2570,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
                             // turned back into hundredths of an inch before indexing, so the
                             // ticket always holds inch steps. For example, 127 (12.7mm) becomes 50
                             // and selects option 150, and the ±254 millimetre limit becomes ±100.
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftH).Options[(int)mmtoinch(nxShift) + 100];
-                            printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLShiftV).Options[(int)mmtoinch(nyShift) + 100];
+                            features.ElementAt((int)ETicket.JobJCLShiftH).SelectedOption = features.ElementAt((int)ETicket.JobJCLShiftH).Options[(int)mmtoinch(nxShift) + 100];
+                            features.ElementAt((int)ETicket.JobJCLShiftV).SelectedOption = features.ElementAt((int)ETicket.JobJCLShiftV).Options[(int)mmtoinch(nyShift) + 100];
                         }
 
                         // Set feature-dorvefenprintticket:JobJCLMirror and feature-dorvefenprintticket:JobJCLInvert according to mirror and headFirstFeed checkbox.
@@ -2604,26 +2603,26 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         switch (rotationIndex)
                         {
                             case 90:
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[0] : printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[1];
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[0] : printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[1];
+                                features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLMirror).Options[0] : features.ElementAt((int)ETicket.JobJCLMirror).Options[1];
+                                features.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLInvert).Options[0] : features.ElementAt((int)ETicket.JobJCLInvert).Options[1];
                                 break;
                             case 180:
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[1]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[0];
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[1]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[0];
+                                features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLMirror).Options[1]:features.ElementAt((int)ETicket.JobJCLMirror).Options[0];
+                                features.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLInvert).Options[1]:features.ElementAt((int)ETicket.JobJCLInvert).Options[0];
                                 break;
                             case 270:
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[1]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[0];
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[0]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[1];
+                                features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLMirror).Options[1]:features.ElementAt((int)ETicket.JobJCLMirror).Options[0];
+                                features.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLInvert).Options[0]:features.ElementAt((int)ETicket.JobJCLInvert).Options[1];
                                 break;
                             default:
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[0]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLMirror).Options[1];
-                                printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[1]:printSchemaHelperSource.ElementAt((int)ETicket.JobJCLInvert).Options[0];
+                                features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLMirror).Options[0]:features.ElementAt((int)ETicket.JobJCLMirror).Options[1];
+                                features.ElementAt((int)ETicket.JobJCLInvert).SelectedOption = Headfirstfeed.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLInvert).Options[1]:features.ElementAt((int)ETicket.JobJCLInvert).Options[0];
                                 break;
                         }
 
                         // Units is saved by combo index, so the next Initialize reads it back and
                         // shows the shifts in the same unit.
-                        printSchemaHelperSource.ElementAt((int)ETicket.JobJCLUnits).SelectedOption = printSchemaHelperSource.ElementAt((int)ETicket.JobJCLUnits).Options[UnitsCombo.SelectedIndex];
+                        features.ElementAt((int)ETicket.JobJCLUnits).SelectedOption = features.ElementAt((int)ETicket.JobJCLUnits).Options[UnitsCombo.SelectedIndex];
 
 
                         displayedPrintTicket.JobCopiesAllDocuments = copycount;
