@@ -55,8 +55,8 @@ namespace Dorvefen.Printing.PSPrinterExtension
         /// belong to model numbers 11 to 15. Keep every array at 15 entries in the same model
         /// order.
         /// </summary>
-        String[] Image2Names = { "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t4m-paper.png", "t4m-paper.png", "t2n-paper.png", "t2n-paper.png",  "t6000-paper.png", "t6000-paper.png", "t6000-paper.png", "t6000-paper.png", "t6000-paper.png"  };
-        String[] Image3Names = { "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t4m.png", "t4m.png", "t2n.png", "t2n.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png" };
+        String[] MediaImageNames = { "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t8000-paper.png", "t4m-paper.png", "t4m-paper.png", "t2n-paper.png", "t2n-paper.png",  "t6000-paper.png", "t6000-paper.png", "t6000-paper.png", "t6000-paper.png", "t6000-paper.png"  };
+        String[] AdvancedImageNames = { "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t4m.png", "t4m.png", "t2n.png", "t2n.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png", "t8000-advanced.png" };
 
 
         //array of image names for rotation image
@@ -424,7 +424,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
 
 
-        private void ShowCardPrinter()
+        private void ShowPrinter()
         {
             PrinterPane.Visibility = Visibility.Visible;
             MediaPane.Visibility = Visibility.Hidden;
@@ -456,7 +456,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
-            myBitmapImage.UriSource = new Uri("Images\\" + Image2Names[modelno - 1], UriKind.Relative);
+            myBitmapImage.UriSource = new Uri("Images\\" + MediaImageNames[modelno - 1], UriKind.Relative);
             myBitmapImage.EndInit();
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);
@@ -499,7 +499,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
 
             BitmapImage myBitmapImage = new BitmapImage();
             myBitmapImage.BeginInit();
-            myBitmapImage.UriSource = new Uri("Images\\" + Image3Names[modelno - 1], UriKind.Relative);
+            myBitmapImage.UriSource = new Uri("Images\\" + AdvancedImageNames[modelno - 1], UriKind.Relative);
             myBitmapImage.EndInit();
 
             Thickness tmpthick1 = new Thickness(0, 0, 0, 0);
@@ -560,7 +560,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             switch(b.Name)
             {
                 case "PrintButton":
-                    ShowCardPrinter();
+                    ShowPrinter();
                     break;
                 case "MediaButton":
                     ShowMedia();
