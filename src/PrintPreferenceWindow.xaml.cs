@@ -2469,13 +2469,13 @@ namespace Dorvefen.Printing.PSPrinterExtension
                     OpenFileDlg.Filter = "Firmware file (.prg)|*.prg";
 
                     // Open document
-                    Nullable<bool> result0 = OpenFileDlg.ShowDialog();
-                    if (result0 == true)
+                    Nullable<bool> result = OpenFileDlg.ShowDialog();
+                    if (result == true)
                     {
-                        string filename0 = OpenFileDlg.FileName;
+                        string fileName = OpenFileDlg.FileName;
                         // The window Title is passed as the printer name, so it has to equal the
                         // queue name for OpenPrinter to find the printer.
-                        RawPrinterHelper.SendFWtoPrinter(Title, filename0);
+                        RawPrinterHelper.SendFWtoPrinter(Title, fileName);
                     }
 
 
@@ -2575,7 +2575,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         }
 
                         // Set feature-dorvefenprintticket:JobJCLMirror and feature-dorvefenprintticket:JobJCLInvert according to mirror and headFirstFeed checkbox.
-                        int rotationIndex = 0;
+                        int rotation = 0;
 
                         // Orientation index 1 gives 270 with Head First Feed and 90 without. Every
                         // other orientation gives 0 with Head First Feed and 180 without. The
@@ -2583,24 +2583,24 @@ namespace Dorvefen.Printing.PSPrinterExtension
                         if (OrientationCombo.SelectedIndex == 1)
                         {
                             if (Headfirstfeed.IsChecked == true)
-                                rotationIndex = 270;
+                                rotation = 270;
                             else
-                                rotationIndex = 90;
+                                rotation = 90;
                         }
                         else
                         {
                             if (Headfirstfeed.IsChecked == true)
-                                rotationIndex = 0;
+                                rotation = 0;
                             else
-                                rotationIndex = 180;
+                                rotation = 180;
                         }
 
-                        // rotationIndex already carries the Head First Feed state, so each Invert
+                        // rotation already carries the Head First Feed state, so each Invert
                         // ternary below only ever takes one side. For orientation index 1, Invert
                         // is option 0 with head-first feed and option 1 without; for other
                         // orientations it is the reverse. A checked Mirror selects option 0 at 90
                         // and 0, and option 1 at 180 and 270.
-                        switch (rotationIndex)
+                        switch (rotation)
                         {
                             case 90:
                                 features.ElementAt((int)ETicket.JobJCLMirror).SelectedOption = Mirror.IsChecked == true ? features.ElementAt((int)ETicket.JobJCLMirror).Options[0] : features.ElementAt((int)ETicket.JobJCLMirror).Options[1];
