@@ -3188,7 +3188,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
             public static bool SendBytesToPrinter(string szPrinterName, IntPtr pBytes, Int32 dwCount)
             {
                 Int32 dwError = 0, dwWritten = 0;
-                IntPtr hPrinter = new IntPtr(0);
+                IntPtr hPrinter = IntPtr.Zero;
                 DOCINFOA di = new DOCINFOA();
                 bool bSuccess = false; // Assume failure unless you specifically succeed.
 
@@ -3244,7 +3244,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 Byte[] bytes = new Byte[fs.Length];
                 bool bSuccess = false;
                 // Unmanaged pointer.
-                IntPtr pUnmanagedBytes = new IntPtr(0);
+                IntPtr pUnmanagedBytes = IntPtr.Zero;
                 int nLength = Convert.ToInt32(fs.Length);
                 // Read contents of the file into the array.
                 bytes = br.ReadBytes(nLength);
@@ -3276,7 +3276,7 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 Byte[] bytes = new Byte[fs.Length];
                 bool success = false;
                 // Unmanaged pointer.
-                IntPtr ptrUnmanagedBytes = new IntPtr(0);
+                IntPtr ptrUnmanagedBytes = IntPtr.Zero;
                 int nLength = Convert.ToInt32(fs.Length);
                 // Read contents of the file into the array.
                 bytes = br.ReadBytes(nLength);
