@@ -619,9 +619,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
                 ;
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if (nLabelsPerCut < 2 || bMediaUseDefaults == 1)
             {
@@ -842,9 +842,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
                 ;
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if (nPaperFeedShift < -100 || bMediaUseDefaults == 1)
             {
@@ -1073,9 +1073,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
                 ;
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if (nBatchSize < 2 || bMediaUseDefaults ==1)
             {
@@ -1198,9 +1198,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 else
                     ;
                 SolidColorBrush greyBrush = new SolidColorBrush();
-                greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+                greyBrush.Color = Colors.Silver;
                 SolidColorBrush activeBrush = new SolidColorBrush();
-                activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+                activeBrush.Color = Colors.Black;
 
                 if (nxShift < -100 || bMediaUseDefaults == 1)
                 {
@@ -1306,9 +1306,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 else
                     ;
                 SolidColorBrush greyBrush = new SolidColorBrush();
-                greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+                greyBrush.Color = Colors.Silver;
                 SolidColorBrush activeBrush = new SolidColorBrush();
-                activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+                activeBrush.Color = Colors.Black;
 
                 if (nxShift < -254 || bMediaUseDefaults == 1)
                 {
@@ -1925,9 +1925,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 else
                     ;
                 SolidColorBrush greyBrush = new SolidColorBrush();
-                greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+                greyBrush.Color = Colors.Silver;
                 SolidColorBrush activeBrush = new SolidColorBrush();
-                activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+                activeBrush.Color = Colors.Black;
 
                 if (nyShift < -100 || bMediaUseDefaults == 1)
                 {
@@ -2029,9 +2029,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
                 else
                     ;
                 SolidColorBrush greyBrush = new SolidColorBrush();
-                greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+                greyBrush.Color = Colors.Silver;
                 SolidColorBrush activeBrush = new SolidColorBrush();
-                activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+                activeBrush.Color = Colors.Black;
 
                 if (nyShift < -254 || bMediaUseDefaults == 1)
                 {
@@ -2087,9 +2087,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
         private void EnableDisablePrintItems(bool bDisable)
         {
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if(bDisable == true)
             {
@@ -2134,10 +2134,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
         private void EnableDisableMediaItems(bool bDisable)
         {
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
 
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if (bDisable == true)
             {
@@ -2332,10 +2332,10 @@ namespace Dorvefen.Printing.PSPrinterExtension
         {
             ComboBox cb = (ComboBox)sender;
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
 
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             String trunc;
 
@@ -2882,9 +2882,9 @@ namespace Dorvefen.Printing.PSPrinterExtension
             else
                 ;
             SolidColorBrush greyBrush = new SolidColorBrush();
-            greyBrush.Color = Color.FromArgb(255, 192, 192, 192);
+            greyBrush.Color = Colors.Silver;
             SolidColorBrush activeBrush = new SolidColorBrush();
-            activeBrush.Color = Color.FromArgb(255, 0, 0, 0);
+            activeBrush.Color = Colors.Black;
 
             if (nIntensity < -15 || bMediaUseDefaults == 1)
             {
