@@ -1108,14 +1108,14 @@ namespace Dorvefen.Printing.PSPrinterExtension
         private void xShift_SelectionChanged(object sender, RoutedEventArgs e)
         {
             TextBox textbox = (TextBox)sender;
-            bool b1 = false;
+            bool bInches = false;
 
             if(UnitsCombo.SelectedIndex==0)
             {
-                b1 = true;
+                bInches = true;
             }
 
-            if (b1 == true)
+            if (bInches == true)
             {
 
                 char[] pnumeric = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '.', 'i', 'n', '-' };
@@ -1330,12 +1330,12 @@ namespace Dorvefen.Printing.PSPrinterExtension
         /// </summary>
         private void IncreaseDecreasexShift(bool bIncrease)
         {
-            bool b1 = false;
+            bool bInches = false;
 
             if(UnitsCombo.SelectedIndex==0)
-            { b1 = true; }
+            { bInches = true; }
 
-            if (b1 == true)
+            if (bInches == true)
             {
                 int ipos = xShift.Text.IndexOf("i");
                 int ineg = xShift.Text.IndexOf("-");
@@ -1589,12 +1589,12 @@ namespace Dorvefen.Printing.PSPrinterExtension
         /// </summary>
         private void IncreaseDecreaseyShift(bool bIncrease)
         {
-            bool b1 = false;
+            bool bInches = false;
 
             if (UnitsCombo.SelectedIndex == 0)
-            { b1 = true; }
+            { bInches = true; }
 
-            if (b1 == true)
+            if (bInches == true)
             {
                 int ipos = yShift.Text.IndexOf("i");
                 int ineg = yShift.Text.IndexOf("-");
@@ -1835,14 +1835,14 @@ namespace Dorvefen.Printing.PSPrinterExtension
         private void yShift_SelectionChanged(object sender, RoutedEventArgs e)
         {
             TextBox textbox = (TextBox)sender;
-            bool b1 = false;
+            bool bInches = false;
 
             if (UnitsCombo.SelectedIndex == 0)
             {
-                b1 = true;
+                bInches = true;
             }
 
-            if (b1 == true)
+            if (bInches == true)
             {
 
                 char[] pnumeric = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '.', 'i', 'n', '-' };
